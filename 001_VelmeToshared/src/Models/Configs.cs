@@ -1,3 +1,4 @@
+#nullable disable
 using System;
 
 namespace VelmeTo.shared.Models

@@ -25,13 +25,13 @@ namespace VelmeTo.mobile.Components
         /// </summary>
         MudTheme MyCustomTheme = new MudTheme()
         {
-            Palette = new Palette()
+            PaletteLight = new PaletteLight()
             {
                 Primary = "#393939",
                 Secondary = "#939498",                
                 AppbarBackground = "#939498"
             },
-            PaletteDark = new Palette()
+            PaletteDark = new PaletteDark()
             {                
                 Primary = MudBlazor.Colors.Blue.Lighten1
             },

@@ -20,9 +20,9 @@ namespace VelmeTo.mobile.Models
         public string? comments { get; set; }
 
         /// <summary>
-        /// Holds the selected MudChip component itself, not a plain value.
+        /// Holds the selected chip's value, the boxed int fuel level, not the chip component.
         /// </summary>
-        public MudChip fuelSelected { get; set; }
+        public object? fuelSelected { get; set; }
 
         public List<QA> Questions { get; set; } = new List<QA>();
 

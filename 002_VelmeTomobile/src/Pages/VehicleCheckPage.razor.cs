@@ -158,8 +158,8 @@ namespace VelmeTo.mobile.Pages
                 messageStore?.Add(() => vehiclecheckform.Questions, "Missing Photos");
             }
 
-            // When this check fails, OnValidSubmit never runs, so SaveVehicleClick can read
-            // fuelSelected.Value without a null check.
+            // When this check fails, OnValidSubmit never runs, so SaveVehicleClick always finds
+            // a selected fuel level.
             if (vehiclecheckform.fuelSelected == null)
             {
                 messageStore?.Add(() => vehiclecheckform.fuelSelected, "Select Fuel Level");
@@ -259,11 +259,11 @@ namespace VelmeTo.mobile.Pages
             vi.Details = vehiclecheckform.comments;
             // mileage is int?, so a blank field gives an empty string here rather than "0".
             vi.Mileage = vehiclecheckform.mileage.ToString();
-            // fuelSelected is a MudChip whose Value is the boxed int level set in AddFuelChip.
+            // fuelSelected is the selected chip's Value, the boxed int level set in AddFuelChip.
             // Exactly one of Fuel0..Fuel4 becomes 1, for example level 2 ("1/2") sets Fuel2 = 1
             // and leaves the others 0. If a different type were set as the chip Value, no flag
             // would be set.
-            if (vehiclecheckform.fuelSelected.Value is int intValue)
+            if (vehiclecheckform.fuelSelected is int intValue)
             {
                 switch (intValue)
                 {
@@ -500,8 +500,8 @@ namespace VelmeTo.mobile.Pages
                 builder.AddAttribute(22, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, q.Question)));
                 builder.CloseComponent();
                 builder.OpenComponent<MudRadioGroup<string>>(23);
-                builder.AddAttribute(24, "SelectedOption", q.SelectedOption);
-                builder.AddAttribute(25, "SelectedOptionChanged", EventCallback.Factory.Create<string>(this, value => q.SelectedOption = value));
+                builder.AddAttribute(24, "Value", q.SelectedOption);
+                builder.AddAttribute(25, "ValueChanged", EventCallback.Factory.Create<string>(this, value => q.SelectedOption = value));
                 builder.AddAttribute(26, "ChildContent", (RenderFragment)(radioBuilder =>
                 {
                     // Option values are the strings "1" and "0" because they are parsed into Isyes
@@ -528,13 +528,13 @@ namespace VelmeTo.mobile.Pages
             builder.AddAttribute(37, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, "Fuel Level")));
             builder.CloseComponent();
 
-            builder.OpenComponent<MudChipSet>(38);
-            builder.AddAttribute(39, "Filter", false);
+            builder.OpenComponent<MudChipSet<object>>(38);
+            builder.AddAttribute(39, "CheckMark", false);
             // Mandatory stops the user from clearing a chosen fuel level. Validation still catches
             // the case where none was ever picked.
             builder.AddAttribute(40, "Mandatory", true);
-            builder.AddAttribute(41, "SelectedChip", vehiclecheckform.fuelSelected);
-            builder.AddAttribute(42, "SelectedChipChanged", EventCallback.Factory.Create<MudChip>(this, value => vehiclecheckform.fuelSelected = value));
+            builder.AddAttribute(41, "SelectedValue", vehiclecheckform.fuelSelected);
+            builder.AddAttribute(42, "SelectedValueChanged", EventCallback.Factory.Create<object>(this, value => vehiclecheckform.fuelSelected = value));
             builder.AddAttribute(43, "ChildContent", (RenderFragment)(chipBuilder =>
             {
                 chipBuilder.OpenElement(0, "div");
@@ -613,7 +613,7 @@ namespace VelmeTo.mobile.Pages
         {
             builder.OpenRegion(sequence);
             builder.OpenComponent<MudRadio<string>>(0);
-            builder.AddAttribute(1, "Option", option);
+            builder.AddAttribute(1, "Value", option);
             builder.AddAttribute(2, "Color", color);
             builder.AddAttribute(3, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, text)));
             builder.CloseComponent();
@@ -623,7 +623,7 @@ namespace VelmeTo.mobile.Pages
         private void AddFuelChip(RenderTreeBuilder builder, int sequence, int level, Color color, string style, string text)
         {
             builder.OpenRegion(sequence);
-            builder.OpenComponent<MudChip>(0);
+            builder.OpenComponent<MudChip<object>>(0);
             builder.AddAttribute(1, "Variant", Variant.Text);
             // The level is boxed as object because MudChip.Value is object. SaveVehicleClick
             // matches it back with "is int".

@@ -11,7 +11,7 @@ namespace VelmeTo.mobile.Services
     /// Signs users in and out and keeps the token, refresh token, user detail id and email in local
     /// storage. Ids are also cached in fields of this instance.
     /// </summary>
-    public class AccountService:IAccountService
+    public class AccountService:IAccountService, ITokenManagerService
     {
         private readonly AuthenticationStateProvider _customAuthenticationProvider;
         private readonly ILocalStorageService _localStorageService;
@@ -135,6 +135,8 @@ namespace VelmeTo.mobile.Services
 
             return token!;
         }
+
+        public Task<string> GetTokenAsync() => GetToken();
 
         public async Task<int> GetUserDetailID()
         {
