@@ -43,6 +43,10 @@ namespace VelmeTo.Tests
                 var login = await db.VApilogins.SingleAsync(l => l.Email == tag + "@test");
                 var user = await db.Userdetails.SingleAsync(u => u.Email == tag + "@test");
                 Assert.Equal((user.Id, "hash", "user"), (login.Userdetailid, login.Password, login.Role));
+
+                // Leaves the database as the API stand-in seeds it.
+                db.RemoveRange(answer, inspection, question, user, await db.Configs.SingleAsync(c => c.Accountname == tag));
+                await db.SaveChangesAsync();
             }
         }
     }
