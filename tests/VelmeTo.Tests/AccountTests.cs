@@ -1,5 +1,6 @@
 using System.Net;
 using Bunit;
+using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.Extensions.DependencyInjection;
 using VelmeTo.mobile;
@@ -128,7 +129,7 @@ namespace VelmeTo.Tests
 
             await using var signedOut = new ClientContext();
             signedOut.Render<UserComponent>();
-            Assert.Equal("http://localhost/login", signedOut.Navigation.Uri);
+            Assert.Contains(signedOut.Services.GetRequiredService<BunitNavigationManager>().History, h => h.Uri == "/logout");
         }
     }
 }
