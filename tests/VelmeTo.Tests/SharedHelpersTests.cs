@@ -76,7 +76,7 @@ namespace VelmeTo.Tests
         }
 
         [Fact]
-        public void Jwt_claims_take_a_single_role_and_restore_padding()
+        public void Jwt_claims_take_a_single_role_restore_padding_and_read_base64url()
         {
             // Payload lengths of 2 and 3 mod 4 need "==" and "=" back.
             var claims = JwtParser.ParseClaimsFromJwt(Jwt("{\"email\":\"a@b.c\",\"role\":\"admin\"}")).ToList();
@@ -86,6 +86,10 @@ namespace VelmeTo.Tests
             var listed = JwtParser.ParseClaimsFromJwt(Jwt("{\"role\":[\"a\",\"b\"],\"n\":12}")).ToList();
             Assert.DoesNotContain(listed, c => c.Type == ClaimTypes.Role);
             Assert.Contains(listed, c => c.Type == "n" && c.Value == "12");
+
+            // Tokens are base64url: this payload holds a '_' where base64 has a '/'.
+            var urlSafe = JwtParser.ParseClaimsFromJwt(Jwt("{\"email\":\"chloé@velmeto.test\"}").Replace('/', '_'));
+            Assert.Contains(urlSafe, c => c.Type == "email" && c.Value == "chloé@velmeto.test");
         }
 
         [Fact]

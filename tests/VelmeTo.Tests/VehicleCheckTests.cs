@@ -102,11 +102,13 @@ namespace VelmeTo.Tests
         }
 
         [Fact]
-        public async Task A_refused_position_is_saved_as_zero()
+        public async Task Submit_is_disabled_while_the_position_is_pending_a_refused_one_is_saved_as_zero_and_failed_uploads_alert()
         {
             await using var ctx = SignedInWithApi();
-            ctx.JSInterop.SetupModule("./_content/Darnton.Blazor.DeviceInterop/geolocation.js")
-                .Setup<GeolocationPosition>("getCurrentPosition").SetException(new JSException("User denied Geolocation"));
+            var api = ctx.Api;
+            ctx.Api = r => r.RequestUri!.AbsolutePath is "/vehicle/inspection/answer" or "/vehicle/image/41/13" ? new HttpResponseMessage(HttpStatusCode.InternalServerError) : api(r);
+            var position = ctx.JSInterop.SetupModule("./_content/Darnton.Blazor.DeviceInterop/geolocation.js")
+                .Setup<GeolocationPosition>("getCurrentPosition");
             var cut = RenderPage(ctx);
             cut.WaitForAssertion(() => Assert.Contains("Lights ok?", cut.Markup));
             var page = cut.FindComponent<VehicleCheckPage>().Instance;
@@ -118,20 +120,33 @@ namespace VelmeTo.Tests
                 page.vehiclecheckform.fuelSelected = 0;
                 page.vehiclecheckform.Questions.ForEach(q => q.SelectedOption = "1");
                 for (var picno = 11; picno <= 15; picno++)
+                {
                     page.ImgUrlChanged(picno, "data:,");
+                    page.BuffersChanged(picno, new byte[1]);
+                }
             });
             cut.Find("form").Submit();
+            cut.WaitForAssertion(() => Assert.True(cut.Find("button[type=submit]").HasAttribute("disabled")));
+            position.SetException(new JSException("User denied Geolocation"));
 
             cut.WaitForAssertion(() => Assert.Equal("http://localhost/", ctx.Navigation.Uri));
             var inspection = JsonDocument.Parse(ctx.Requests.First(r => r.Call == "POST /vehicle/inspection").Body).RootElement;
             Assert.Equal((0d, 0d, 1), (inspection.GetProperty("Latitude").GetDouble(), inspection.GetProperty("Longitude").GetDouble(), inspection.GetProperty("Fuel0").GetInt32()));
+            Assert.Equal(new[] { "Warning! Save entity Update Failed InternalServerError", "Warning! Save entity Update Failed InternalServerError", "Warning! Photo Upload Failed InternalServerError" },
+                ctx.JSInterop.Invocations["alert"].Select(i => i.Arguments[0]));
         }
 
         private sealed class StreamReference(byte[] data) : IJSStreamReference
         {
             public long Length => data.Length;
-            public ValueTask<Stream> OpenReadStreamAsync(long maxAllowedSize = 512000, CancellationToken cancellationToken = default) => new(new MemoryStream(data));
+            // Like the browser, the stream hands the file over a few bytes at a time.
+            public ValueTask<Stream> OpenReadStreamAsync(long maxAllowedSize = 512000, CancellationToken cancellationToken = default) => new(new Trickle(data));
             public ValueTask DisposeAsync() => ValueTask.CompletedTask;
+        }
+
+        private sealed class Trickle(byte[] data) : MemoryStream(data)
+        {
+            public override ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default) => base.ReadAsync(buffer[..Math.Min(3, buffer.Length)], cancellationToken);
         }
 
         /// <summary>

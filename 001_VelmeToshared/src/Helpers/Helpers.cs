@@ -64,8 +64,10 @@ public class JwtParser
 
     private static byte[] ParseBase64WithoutPadding(string base64)
     {
-        // Restores stripped padding, so a length of 6 becomes 8 with "==". A length of 1 mod 4
-        // gets no padding, and FromBase64String throws.
+        // Maps the URL-safe '-' and '_' back to '+' and '/', and restores stripped padding, so a
+        // length of 6 becomes 8 with "==". A length of 1 mod 4 gets no padding, and
+        // FromBase64String throws.
+        base64 = base64.Replace('-', '+').Replace('_', '/');
         switch (base64.Length % 4)
         {
             case 2: base64 += "=="; break;

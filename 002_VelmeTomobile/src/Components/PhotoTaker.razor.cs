@@ -46,14 +46,15 @@ namespace VelmeTo.mobile.Components
             // Asks the browser to rescale the image to fit within 1000x1000, keeping the original
             // content type.
             IBrowserFile? ImgResized = await imageFile.RequestImageFileAsync(imageType, 1000, 1000);
-            // The buffer is sized from the resized file's reported Size. A single ReadAsync may
-            // return fewer bytes than that.
+            // The buffer is sized from the resized file's reported Size, and ReadExactlyAsync
+            // reads until it is full.
             buffers = new byte[ImgResized.Size];
             StateHasChanged();
 
             // The stream limit is 512000 bytes. A resized image larger than this throws and
             // reaches the dialog below.
-            await ImgResized.OpenReadStream(maxAllowedSize: 512000).ReadAsync(buffers);
+            await using var stream = ImgResized.OpenReadStream(maxAllowedSize: 512000);
+            await stream.ReadExactlyAsync(buffers);
 
 
             // Builds a data URL such as "data:image/jpeg;base64,..." so the preview needs no

@@ -168,8 +168,8 @@ namespace VelmeTo.mobile.Pages
         }
 
         /// <summary>
-        /// Uploads one photo as a base64 JSON string. Errors are shown as an alert and never
-        /// thrown, so the remaining photos are still attempted.
+        /// Uploads one photo as a base64 JSON string. Errors and failed statuses are shown as an
+        /// alert and never thrown, so the remaining photos are still attempted.
         /// </summary>
         private async Task SavePhoto(byte[] lBuf, int inspectionid, int picno)
         {
@@ -193,7 +193,10 @@ namespace VelmeTo.mobile.Pages
                 else
                 {
                     var success = response.IsSuccessStatusCode;
-
+                    if (!success)
+                    {
+                        await jsr.InvokeVoidAsync("alert", "Warning! Photo Upload Failed " + response.StatusCode);
+                    }
                 }
             }
             catch (Exception ex)
@@ -215,6 +218,12 @@ namespace VelmeTo.mobile.Pages
             Object? ex = null;
             double lat = 0;
             double lng = 0;
+            // _processing disables the submit button and shows the spinner. This StateHasChanged
+            // pushes that to the screen before the location lookup and the network calls, so a
+            // second tap can't start a duplicate submission.
+            successpoi = true;
+            _processing = true;
+            StateHasChanged();
             //Get Geo Location
             try
             {
@@ -227,12 +236,6 @@ namespace VelmeTo.mobile.Pages
             {
             }
 
-            // _processing disables the submit button and shows the spinner. This StateHasChanged
-            // pushes that to the screen before the network calls, so a second tap can't start a
-            // duplicate submission.
-            successpoi = true;
-            _processing = true;
-            StateHasChanged();
             Inspections? viNew = null;
 
             Inspections vi = new Inspections();

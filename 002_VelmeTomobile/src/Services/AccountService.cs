@@ -115,6 +115,7 @@ namespace VelmeTo.mobile.Services
             // Notify runs after the removals, so the state is rebuilt from an empty token and
             // becomes anonymous.
             m_contactid = 0;
+            userdetailid = 0;
             // notify the AuthenticationStateProvider 
             var authProvider = _customAuthenticationProvider as CustomAuthenticationProvider;
             authProvider!.Notify();

@@ -172,6 +172,7 @@ namespace VelmeTo.mobile.Services
                     {
                         return await response.Content.ReadFromJsonAsync<TResult>(jso);
                     }
+                    await _jsr.InvokeVoidAsync("alert", "Warning! Save entity Update Failed " + response.StatusCode);
                 }
             }
             catch (Exception ex)
