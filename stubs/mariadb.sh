@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Stand-in for the VelmeTo database server: installs Debian's MariaDB when it is missing, starts
-# it, creates the database velmeto and its user, and loads 001_VelmeToshared/schema.sql.
+# it, creates the database velmeto and its user, and loads VelmeTo.shared/schema.sql.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 if ! command -v mariadbd >/dev/null; then
@@ -12,4 +12,4 @@ fi
 mariadb -e "CREATE DATABASE IF NOT EXISTS velmeto;
   CREATE USER IF NOT EXISTS 'velmeto'@'localhost' IDENTIFIED BY 'velmeto';
   GRANT ALL ON velmeto.* TO 'velmeto'@'localhost';"
-mariadb velmeto < 001_VelmeToshared/schema.sql
+mariadb velmeto < VelmeTo.shared/schema.sql
