@@ -12,10 +12,10 @@ namespace VelmeTo.mobile.Components
     /// </summary>
     public class Dialog : ComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<MudBlazor.MudDialog>(0);
-            __builder.AddAttribute(1, "DialogContent", (RenderFragment)(contentBuilder =>
+            builder.OpenComponent<MudBlazor.MudDialog>(0);
+            builder.AddAttribute(1, "DialogContent", (RenderFragment)(contentBuilder =>
             {
                 contentBuilder.OpenComponent<MudText>(2);
                 contentBuilder.AddAttribute(3, "ChildContent", (RenderFragment)(textBuilder =>
@@ -26,14 +26,14 @@ namespace VelmeTo.mobile.Components
                 }));
                 contentBuilder.CloseComponent();
             }));
-            __builder.AddAttribute(5, "DialogActions", (RenderFragment)(actionsBuilder =>
+            builder.AddAttribute(5, "DialogActions", (RenderFragment)(actionsBuilder =>
             {
                 actionsBuilder.OpenComponent<MudButton>(6);
                 actionsBuilder.AddAttribute(7, "Color", Color.Secondary);
                 actionsBuilder.AddAttribute(8, "Class", "py-2");
                 actionsBuilder.AddAttribute(9, "Variant", Variant.Filled);
                 actionsBuilder.AddAttribute(10, "Style", "width:100px");
-                actionsBuilder.AddAttribute(11, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Cancel)));
+                actionsBuilder.AddAttribute(11, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
                 actionsBuilder.AddAttribute(12, "ChildContent", (RenderFragment)(buttonBuilder =>
                 {
                     buttonBuilder.AddContent(13, "Cancel");
@@ -48,7 +48,7 @@ namespace VelmeTo.mobile.Components
                 actionsBuilder.AddAttribute(18, "Variant", Variant.Filled);
                 // The action button closes the dialog with an Ok result holding true, and Cancel
                 // gives a cancelled result, so the caller can tell the two apart.
-                actionsBuilder.AddAttribute(19, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Submit)));
+                actionsBuilder.AddAttribute(19, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Submit));
                 actionsBuilder.AddAttribute(20, "Style", "width:100px");
                 actionsBuilder.AddAttribute(21, "ChildContent", (RenderFragment)(buttonBuilder =>
                 {
@@ -56,7 +56,7 @@ namespace VelmeTo.mobile.Components
                 }));
                 actionsBuilder.CloseComponent();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
 
         /// <summary>

@@ -13,22 +13,22 @@ namespace VelmeTo.mobile.Components
     {
         private string username = string.Empty;
         private bool ShowDiag = false;
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "p");
+            builder.OpenElement(0, "p");
 
             if (ShowDiag)
             {
-                __builder.AddMarkupContent(1, "<h3>UserComponent</h3>\r\n        ");
-                __builder.OpenElement(2, "span");
-                __builder.AddContent(3, "Hello, ");
-                __builder.AddContent(4, username);
-                __builder.AddContent(5, " ");
-                __builder.AddMarkupContent(6, "<a href=\"/logout\">(Logout)</a>");
-                __builder.CloseElement();
+                builder.AddMarkupContent(1, "<h3>UserComponent</h3>\r\n        ");
+                builder.OpenElement(2, "span");
+                builder.AddContent(3, "Hello, ");
+                builder.AddContent(4, username);
+                builder.AddContent(5, " ");
+                builder.AddMarkupContent(6, "<a href=\"/logout\">(Logout)</a>");
+                builder.CloseElement();
             }
 
-            __builder.CloseElement();
+            builder.CloseElement();
         }
 
         /// <summary>
