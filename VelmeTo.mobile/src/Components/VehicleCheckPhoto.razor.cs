@@ -34,10 +34,10 @@ namespace VelmeTo.mobile.Components
         /// A unique id per instance, so that the label's "for" targets this component's own input
         /// when several are on one page.
         /// </summary>
-        readonly string fileInput1 = Guid.NewGuid().ToString();
+        readonly string fileInputId = Guid.NewGuid().ToString();
         [Inject]
         private IDialogService DialogService { get; set; } = null!;
-        private async Task OnFileSelection1(InputFileChangeEventArgs e)
+        private async Task OnFileSelection(InputFileChangeEventArgs e)
         {
             try { 
             var imageFile = e.File;
@@ -72,7 +72,7 @@ namespace VelmeTo.mobile.Components
                 "<br /><br /> You can still raise an incident but not send photos");
                 parameters.Add("ButtonText", "OK");
                 parameters.Add("Color", Color.Success);
-                var dialog = DialogService.Show<Dialog>("Please Confirm", parameters);
+                DialogService.Show<Dialog>("Please Confirm", parameters);
             }
             // Runs after success and after failure alike, so the parent always gets the current
             // values.
@@ -91,8 +91,8 @@ namespace VelmeTo.mobile.Components
             {
                 builder.OpenElement(2, "div");
                 builder.OpenComponent<InputFile>(3);
-                builder.AddAttribute(4, "id", fileInput1);
-                builder.AddAttribute(5, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, OnFileSelection1));
+                builder.AddAttribute(4, "id", fileInputId);
+                builder.AddAttribute(5, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, OnFileSelection));
                 builder.AddAttribute(6, "accept", "image/*");
                 builder.AddAttribute(7, "hidden", true);
                 // The capture attribute asks mobile browsers to open the camera directly instead
@@ -108,7 +108,7 @@ namespace VelmeTo.mobile.Components
                 builder.AddAttribute(13, "Color", Color.Success);
                 builder.AddAttribute(14, "StartIcon", CameraIcon);
                 builder.AddAttribute(15, "Size", Size.Large);
-                builder.AddAttribute(16, "for", fileInput1);
+                builder.AddAttribute(16, "for", fileInputId);
                 builder.AddAttribute(17, "Style", "width:220px;justify-content:left");
                 builder.AddAttribute(18, "ChildContent", (RenderFragment)(button => button.AddContent(19, ButtonText)));
                 builder.CloseComponent();
@@ -123,8 +123,8 @@ namespace VelmeTo.mobile.Components
             {
                 builder.OpenElement(23, "div");
                 builder.OpenComponent<InputFile>(24);
-                builder.AddAttribute(25, "id", fileInput1);
-                builder.AddAttribute(26, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, OnFileSelection1));
+                builder.AddAttribute(25, "id", fileInputId);
+                builder.AddAttribute(26, "OnChange", EventCallback.Factory.Create<InputFileChangeEventArgs>(this, OnFileSelection));
                 builder.AddAttribute(27, "accept", "image/*");
                 builder.AddAttribute(28, "hidden", true);
                 builder.AddAttribute(29, "capture", true);
@@ -136,7 +136,7 @@ namespace VelmeTo.mobile.Components
                 builder.AddAttribute(34, "Color", Color.Primary);
                 builder.AddAttribute(35, "StartIcon", CameraIcon);
                 builder.AddAttribute(36, "Size", Size.Large);
-                builder.AddAttribute(37, "for", fileInput1);
+                builder.AddAttribute(37, "for", fileInputId);
                 builder.AddAttribute(38, "Style", "width:220px;justify-content:left");
                 builder.AddAttribute(39, "ChildContent", (RenderFragment)(button => button.AddContent(40, ButtonText)));
                 builder.CloseComponent();
