@@ -123,7 +123,7 @@ namespace VelmeTo.mobile.Pages
         /// </summary>
         private async Task LoginClicked()
         {
-            VelmeTo.shared.Models.LoginModel lmodel = new VelmeTo.shared.Models.LoginModel();
+            LoginModel lmodel = new LoginModel();
             lmodel.Email = user.email;
             lmodel.Password = user.password;
             try
@@ -156,7 +156,7 @@ namespace VelmeTo.mobile.Pages
                bButtonDisabled = false;
                // Exceptions, for example network failures, are shown through the browser's alert()
                // by JS interop rather than in errormsg.
-               await jsr.InvokeVoidAsync("alert", "Warning! Login Exception "+ e.Message.ToString());
+               await jsr.InvokeVoidAsync("alert", "Warning! Login Exception "+ e.Message);
             }
 
             

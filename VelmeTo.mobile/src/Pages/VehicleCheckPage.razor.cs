@@ -192,8 +192,7 @@ namespace VelmeTo.mobile.Pages
                 }
                 else
                 {
-                    var success = response.IsSuccessStatusCode;
-                    if (!success)
+                    if (!response.IsSuccessStatusCode)
                     {
                         await jsr.InvokeVoidAsync("alert", "Warning! Photo Upload Failed " + response.StatusCode);
                     }
@@ -202,7 +201,7 @@ namespace VelmeTo.mobile.Pages
             catch (Exception ex)
             {
 
-                await jsr.InvokeVoidAsync("alert", "Warning! Photo Upload Exception " + ex.Message.ToString());
+                await jsr.InvokeVoidAsync("alert", "Warning! Photo Upload Exception " + ex.Message);
             }
             StateHasChanged();
         }
@@ -215,7 +214,7 @@ namespace VelmeTo.mobile.Pages
         /// </summary>
         private async void SaveVehicleClick(EditContext context)
         {
-            Object? ex = null;
+            Exception? ex = null;
             double lat = 0;
             double lng = 0;
             // _processing disables the submit button and shows the spinner. This StateHasChanged
@@ -303,8 +302,7 @@ namespace VelmeTo.mobile.Pages
             // check, which stops the save.
             if (ex != null)
             {
-                var exexp = (Exception)ex;
-                await jsr.InvokeVoidAsync("alert", "Warning! VelmeTo_Mobile Exception " + exexp.Message.ToString());
+                await jsr.InvokeVoidAsync("alert", "Warning! VelmeTo_Mobile Exception " + ex.Message);
                 ex = null;
             }
 
@@ -354,8 +352,7 @@ namespace VelmeTo.mobile.Pages
                 }
                 if (ex != null)
                 {
-                    var exexp = (Exception)ex;
-                    await jsr.InvokeVoidAsync("alert", "Warning! VelmeTo_Mobile Exception " + exexp.Message.ToString());
+                    await jsr.InvokeVoidAsync("alert", "Warning! VelmeTo_Mobile Exception " + ex.Message);
                     ex = null;
                 }
             }
@@ -630,7 +627,7 @@ namespace VelmeTo.mobile.Pages
             builder.AddAttribute(1, "Variant", Variant.Text);
             // The level is boxed as object because MudChip.Value is object. SaveVehicleClick
             // matches it back with "is int".
-            builder.AddAttribute(2, "Value", (object)level);
+            builder.AddAttribute(2, "Value", level);
             builder.AddAttribute(3, "Color", color);
             builder.AddAttribute(4, "Style", style);
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, text)));

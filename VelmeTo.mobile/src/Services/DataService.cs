@@ -227,7 +227,7 @@ namespace VelmeTo.mobile.Services
             }
             catch (Exception ex)
             {
-                await _jsr.InvokeVoidAsync("alert", "Warning! VelmeTo API Exception " + ex.Message.ToString());
+                await _jsr.InvokeVoidAsync("alert", "Warning! VelmeTo API Exception " + ex.Message);
                 return false;
             }
             return false;
