@@ -530,9 +530,9 @@ namespace VelmeTo.mobile.Pages
 
             builder.OpenComponent<MudChipSet<object>>(38);
             builder.AddAttribute(39, "CheckMark", false);
-            // Mandatory stops the user from clearing a chosen fuel level. Validation still catches
-            // the case where none was ever picked.
-            builder.AddAttribute(40, "Mandatory", true);
+            // SingleSelection stops the user from clearing a chosen fuel level. Validation still
+            // catches the case where none was ever picked.
+            builder.AddAttribute(40, "SelectionMode", SelectionMode.SingleSelection);
             builder.AddAttribute(41, "SelectedValue", vehiclecheckform.fuelSelected);
             builder.AddAttribute(42, "SelectedValueChanged", EventCallback.Factory.Create<object>(this, value => vehiclecheckform.fuelSelected = value));
             builder.AddAttribute(43, "ChildContent", (RenderFragment)(chipBuilder =>
