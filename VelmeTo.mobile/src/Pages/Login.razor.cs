@@ -73,7 +73,7 @@ namespace VelmeTo.mobile.Pages
                             formContent.AddAttribute(31, "ValueChanged", EventCallback.Factory.Create<string>(this, value => user.password = value));
                             // Keeps a reference to the password field once it has rendered. It
                             // stays null until the first render completes.
-                            formContent.AddComponentReferenceCapture(32, value => pwField1 = (MudTextField<string>)value);
+                            formContent.AddComponentReferenceCapture(32, value => pwField = (MudTextField<string>)value);
                             formContent.CloseComponent();
 
                             formContent.OpenElement(34, "div");
@@ -167,7 +167,7 @@ namespace VelmeTo.mobile.Pages
         [Inject] IJSRuntime jsr { get; set; } = null!;
         [Inject] HttpClient Http { get; set; } = null!;
         LoginModel2 user = new LoginModel2();
-        MudTextField<string> pwField1;
+        MudTextField<string> pwField;
         private bool isDisabled;
         private bool success;
         private string[] errors = { };
